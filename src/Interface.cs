@@ -131,14 +131,16 @@ namespace Altavex.Lannorel.Pxcoiexn.Interface
         {
             int[] larguras = cabecalhos.Select((c, i) => linhas.Select(l => l.Celulas[i].Length).Concat(new[] { c.Titulo.Length }).Max()).ToArray();
             int largura = linhas.Count.ToString().Length + 1;
+            Func<string, IEnumerable<string>, string> formata = (numero, celulas) =>
+                numero.PadRight(largura) + String.Join("  ", celulas.Select((c, j) => c.PadRight(larguras[j])));
             int inicio = 0;
             while (true)
             {
                 System.Console.WriteLine(titulo);
-                System.Console.WriteLine("".PadRight(largura) + String.Join("  ", cabecalhos.Select((c, i) => c.Titulo.PadRight(larguras[i]))));
+                System.Console.WriteLine(formata(String.Empty, cabecalhos.Select(c => c.Titulo)));
                 for (int i = inicio; i < linhas.Count && i - inicio < linhasPorPagina; i++)
                 {
-                    System.Console.WriteLine((i + 1).ToString().PadRight(largura) + String.Join("  ", linhas[i].Celulas.Select((c, j) => c.PadRight(larguras[j]))));
+                    System.Console.WriteLine(formata((i + 1).ToString(), linhas[i].Celulas));
                 }
                 System.Console.Write("Informe o número do item, ou tecle ENTER para continuar: ");
                 string linha = System.Console.ReadLine();
