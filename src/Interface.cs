@@ -62,10 +62,6 @@ namespace Altavex.Lannorel.Pxcoiexn.Interface
         public List<string> Celulas { get; } = new List<string>();
     }
 
-    public class Formatador
-    {
-    }
-
     public static class Tela
     {
         /// <summary>

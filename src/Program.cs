@@ -92,8 +92,6 @@ namespace Altavex.Lannorel.Pxcwclxn
         private TOCliente ImprimeLista(string titulo, List<TOCliente> listaClientes, bool paginacao)
         {
             int itemSelecionado = -1;
-            Formatador formatador;
-            formatador = new Formatador();
             CabecalhoLista[] cabecalhos = { new CabecalhoLista("CODCLIENTE"), 
 											new CabecalhoLista("NOMECLIENTE"), 
 											new CabecalhoLista("TELEFONE"), 
