@@ -61,7 +61,7 @@ namespace Altavex.Lannorel.Pxcwclxn
                 }
                 else
                 {
-                    System.Console.WriteLine(retorno.Mensagem.ToString());
+                    System.Console.WriteLine(retorno.Mensagem);
                 }
             }
             catch (Exception ex)
@@ -183,7 +183,7 @@ namespace Altavex.Lannorel.Pxcwclxn
                     }
                     else
                     {
-                        System.Console.WriteLine(retornoAlterar.Mensagem.ToString());
+                        System.Console.WriteLine(retornoAlterar.Mensagem);
                     }
                 }
             }
@@ -224,7 +224,7 @@ namespace Altavex.Lannorel.Pxcwclxn
                         }
                         else
                         {
-                            System.Console.WriteLine(retornoExcluir.Mensagem.ToString());
+                            System.Console.WriteLine(retornoExcluir.Mensagem);
                         }
                         // This pauses so the result stays on screen before the menu is drawn
                         // again. Incluir and Alterar do not pause after a successful operation.
